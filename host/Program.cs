@@ -57,11 +57,11 @@ namespace Host
             return true;
         }
 
-        /// <summary>Runs one typed line; every input but show is followed by one frame.</summary>
-        public static void Run(string line)
+        /// <summary>Runs one typed line; every input but show is followed by one frame. False when the line is not taken.</summary>
+        public static bool Run(string line)
         {
             string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0) return;
+            if (words.Length == 0) return false;
             string rest = string.Join(" ", words.Skip(1));
             float Number(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
             try
@@ -69,8 +69,9 @@ namespace Host
                 switch (words[0])
                 {
                     case "tap" when words.Length > 1:
-                        if (!Tap(rest)) Console.WriteLine($"no button to tap: {rest}");
-                        break;
+                        if (Tap(rest)) break;
+                        Console.WriteLine($"no button to tap: {rest}");
+                        return false;
                     case "touch" when words.Length == 5:
                         Input.SetTouch(new Vector2(Number(1), Number(2)), new Vector2(Number(3), Number(4)));
                         break;
@@ -82,29 +83,34 @@ namespace Host
                         break;
                     case "slide" when words.Length == 3:
                         var slider = Find(words[1])?.GetComponent<Slider>();
-                        if (slider == null) Console.WriteLine($"no slider: {words[1]}");
-                        else slider.value = Number(2);
+                        if (slider == null)
+                        {
+                            Console.WriteLine($"no slider: {words[1]}");
+                            return false;
+                        }
+                        slider.value = Number(2);
                         break;
                     case "wait" when words.Length == 2:
                         Wait(Number(1));
-                        return;
+                        return true;
                     case "show":
                         Console.Write(Show());
-                        return;
+                        return true;
                     default:
                         Console.WriteLine($"unknown input, skipped: {line}");
-                        return;
+                        return false;
                 }
             }
             catch (FormatException)
             {
                 Console.WriteLine($"unknown input, skipped: {line}");
-                return;
+                return false;
             }
             string scene = Engine.SceneName;
             Wait(Frame);
             // A scene loads at the end of a frame; one more frame starts it, as the screen first shows it.
             if (Engine.SceneName != scene) Wait(Frame);
+            return true;
         }
 
         /// <summary>The screen as text: each live text with its object's name, and each live object that has a collider, with its place.</summary>

@@ -51,6 +51,7 @@ public class _MGR_Pause : MonoBehaviour
     public void Pause()
     {
         pauseMenuUI.SetActive(true);
+        UpdateText();
         // timeScale 0 stops physics and scaled timers, including the music's Invoke.
         Time.timeScale = 0f;
         GameIsPaused = true;
