@@ -45,10 +45,9 @@ namespace Tests
         protected static int Count(string name) => Engine.LiveObjects.Count(o => o.name == name);
 
         /// <summary>From the menu to the level screen, then Play on the level it opens on.</summary>
-        protected static void StartLevel(int level = 0, int tokens = 0)
+        protected static void StartLevel(int level = 0)
         {
             State.activeLevel = level;
-            State.m_Jeton = tokens;
             Input("tap Play", "tap Play");
             Assert.Equal("Game", Engine.SceneName);
         }
