@@ -29,9 +29,10 @@ namespace Host
 
         public static Image Image(string name, GameObject parent = null) => Add<Image>(name, parent);
 
+        /// <summary>A button with its label, so that the screen shows it.</summary>
         public static Button Button(string name, GameObject parent = null, UnityAction onClick = null)
         {
-            var b = Add<Button>(name, parent);
+            var b = Text(name, parent, name).gameObject.AddComponent<Button>();
             if (onClick != null) b.onClick.AddListener(onClick);
             return b;
         }

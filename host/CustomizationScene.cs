@@ -20,7 +20,7 @@ namespace Host
             shop.soundInterface = Clip("Interface");
             shop.soundSelected = Clip("Selected");
             var buySet = Button("BuySet", null, shop.OnObjectBuySet);
-            shop.objectBuySetText = buySet.gameObject.AddComponent<TMPro.TextMeshProUGUI>();
+            shop.objectBuySetText = buySet.GetComponent<TMPro.TextMeshProUGUI>();
             var spaceshipButton = Button("Spaceship", null, shop.SpaceshipClick);
             var trailButton = Button("Trail", null, shop.TrailClick);
             var rocketButton = Button("Rocket", null, shop.RocketClick);
@@ -97,7 +97,7 @@ namespace Host
             }
             var padlocks = Obj(kind + "Padlocks", shop);
             for (int k = 0; k < colors.Length; k++)
-                Button(kind + "Color" + k, padlocks).gameObject.AddComponent<TMPro.TextMeshProUGUI>().text = "locked";
+                Button(kind + "Color" + k, padlocks).GetComponent<TMPro.TextMeshProUGUI>().text = "locked";
             return (shop, colorPanel.transform, padlocks.transform, list);
         }
     }

@@ -23,8 +23,8 @@ namespace Host
             var score = Text("Score", null, "0");
             var best = Text("Best", null, "0");
             var wave = Text("Wave", null, "1");
-            var hearts = new List<GameObject> { Image("Heart1").gameObject, Image("Heart2").gameObject, Image("Heart3").gameObject };
-            var heartBonus = Image("HeartBonus").gameObject;
+            var hearts = new List<GameObject> { Heart("Heart1"), Heart("Heart2"), Heart("Heart3") };
+            var heartBonus = Heart("HeartBonus");
 
             var game = Add<_MGR_Game>("_MGR_Game");
             game.soundBonus = Clip("Bonus");
@@ -83,6 +83,13 @@ namespace Host
 
             Add<_MGR_Experience>("_MGR_Experience");
             Button("Shoot").gameObject.AddComponent<ShootController>();
+        }
+
+        private static GameObject Heart(string name)
+        {
+            var heart = Text(name, null, "<3").gameObject;
+            heart.AddComponent<Image>();
+            return heart;
         }
 
         private static GameObject Wall(string name)
