@@ -51,11 +51,7 @@ namespace Host
 
             var purchase = Add<_MGR_Purchase>("_MGR_Purchase");
             purchase.soundSelected = Clip("Selected");
-            purchase.jetonText = Text("Jetons");
-            purchase.gemmeText = Text("Gemmes");
-            purchase.levelText = Text("Level");
-            purchase.experienceBar = Image("ExperienceBar");
-            purchase.pourcentage = Text("Pourcentage");
+            (purchase.jetonText, purchase.gemmeText, purchase.levelText, purchase.experienceBar, purchase.pourcentage) = PlayerInformation();
             (purchase.spaceshipShop, purchase.colorSpaceshipPanel, purchase.lockpadSpaceshipPanel, purchase.spaceshipColorList) = ColorShop("Spaceship", Prefabs.ShipColors);
             (purchase.trailShop, purchase.colorTrailPanel, purchase.lockpadTrailPanel, purchase.trailColorList) = ColorShop("Trail", Prefabs.TrailColors);
             (purchase.rocketShop, purchase.colorRocketPanel, purchase.lockpadRocketPanel, purchase.rocketColorList) = ColorShop("Rocket", Prefabs.RocketColors);

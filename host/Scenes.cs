@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using static Host.Build;
@@ -55,6 +56,10 @@ namespace Host
             Button("WatchVideo", null, menu.WatchVideo);
         }
 
+        /// <summary>The player's tokens, gems and level, and the experience bar with its percentage.</summary>
+        private static (TextMeshProUGUI, TextMeshProUGUI, TextMeshProUGUI, UnityEngine.UI.Image, TextMeshProUGUI) PlayerInformation() =>
+            (Text("Jetons"), Text("Gemmes"), Text("Level"), Image("ExperienceBar"), Text("Pourcentage"));
+
         private static void Credits()
         {
             MainCamera();
@@ -68,11 +73,7 @@ namespace Host
             MainCamera();
             var selection = Add<_MGR_LevelSelection>("_MGR_LevelSelection");
             selection.soundInterface = Clip("Interface");
-            selection.jetonText = Text("Jetons");
-            selection.gemmeText = Text("Gemmes");
-            selection.levelText = Text("Level");
-            selection.experienceBar = Image("ExperienceBar");
-            selection.pourcentage = Text("Pourcentage");
+            (selection.jetonText, selection.gemmeText, selection.levelText, selection.experienceBar, selection.pourcentage) = PlayerInformation();
 
             UnityAction[] plays = { selection.LevelChill, selection.LevelRap, selection.LevelRock, selection.LevelReggae, selection.LevelElectro,
                                     selection.LevelTrap, selection.LevelDubstep, selection.LevelEpic, selection.LevelArcade, selection.LevelAngry };

@@ -88,8 +88,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
-        internal IEnumerable<T> GetComponentsInTree<T>() where T : Component =>
-            components.OfType<T>().Concat(transform.children.SelectMany(t => t.gameObject.GetComponentsInTree<T>()));
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -155,7 +153,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

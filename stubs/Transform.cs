@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public Transform parent { get => m_Parent; set => SetParent(value); }
         public Transform root => m_Parent == null ? this : m_Parent.root;
-        public int childCount => children.Count;
 
         // The local values are kept, as with SetParent(parent, false).
         public void SetParent(Transform newParent)
