@@ -40,6 +40,7 @@ namespace UnityStandardAssets.CrossPlatformInput
         /// <summary>For the host: the virtual button reads as pressed during the next frame.</summary>
         public static void SetButtonDown(string name) => pressed[name] = UnityEngine.Time.frameCount + 1;
         public static bool GetButtonDown(string name) => pressed.TryGetValue(name, out int frame) && frame == UnityEngine.Time.frameCount;
+        internal static void Clear() => pressed.Clear();
     }
 }
 
