@@ -22,7 +22,8 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
-        public override bool Equals(object other) => other is Object o ? this == o : other is null && destroyed;
+        // Each object is equal only to itself, so that objects can key dictionaries after they are destroyed.
+        public override bool Equals(object other) => ReferenceEquals(this, other) || other is null && destroyed;
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
 
