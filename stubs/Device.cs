@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 5f;
 
-        public static Camera main => Engine.LiveObjects.Where(o => o.tag == "MainCamera")
+        public static Camera main => Engine.Objects.Where(o => o.tag == "MainCamera" && o.Live)
             .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
 
         /// <summary>An orthographic view centred on the camera: the top right corner is (8.89, 5) from it.</summary>
