@@ -111,6 +111,8 @@ public class MenuPlayer : MonoBehaviour
         {
             security = true;
             security2 = false;
+            // The running shot sequence stops with its flag, so a later rocket tab starts only one.
+            StopAllCoroutines();
             security3 = true;
             security4 = false;           
         }
@@ -121,6 +123,7 @@ public class MenuPlayer : MonoBehaviour
         if(!_MGR_Customization.Instance.buttonLeft && !_MGR_Customization.Instance.buttonRight)
         {
             security2 = true;
+            StopAllCoroutines();
             security3 = true;
             security4 = false;
         }

@@ -11,7 +11,7 @@ public class ShootController : MonoBehaviour
     {
         shootButton = GetComponent<Button>();
 
-        // Button clicks also fire, alongside the "Shoot" virtual button read in FixedUpdate.
+        // Button clicks also fire, alongside the "Shoot" virtual button read in Update.
         shootButton.onClick.AddListener(delegate
         {
             _MGR_Spaceship.Instance.Shoot();

@@ -16,6 +16,7 @@ public class _MGR_Bonus : MonoBehaviour
     public GameObject _heartBonus;
     public bool heartBonus;
     public bool canTeleport = true;
+    private Coroutine rocketEffect;
 
     void Awake()
     {
@@ -58,7 +59,12 @@ public class _MGR_Bonus : MonoBehaviour
 
     public void BonusRocket()
     {
-        StartCoroutine(Rocket());
+        // A new pickup restarts the four seconds, so the end of an earlier one does not cut it short.
+        if (rocketEffect != null)
+        {
+            StopCoroutine(rocketEffect);
+        }
+        rocketEffect = StartCoroutine(Rocket());
     }
 
     IEnumerator Rocket()

@@ -81,6 +81,7 @@ public class _MGR_Customization : MonoBehaviour
         }
         // The active indexes are read from the save data before anything is shown. ObjectPreview
         // and ChangeColor index the lists with these values.
+        activeSpaceshipIndex = SaveManager.Instance.state.activeSpaceship;
         activeTrailIndex = SaveManager.Instance.state.activeTrail;
         activeRocketIndex = SaveManager.Instance.state.activeRocket;
         _index = SaveManager.Instance.state.activeSpaceship;
@@ -122,7 +123,7 @@ public class _MGR_Customization : MonoBehaviour
     {
         // On the first Update the lists from Awake are already filled, so only the labels and the
         // "selected" marker are refreshed. SetObject returns early here because the saved index
-        // usually equals the active one.
+        // equals the active one.
         if(isStart == true)
         {
             OnObjectSelect(_index);

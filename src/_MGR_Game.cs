@@ -247,7 +247,7 @@ public class _MGR_Game : MonoBehaviour
         // A wave only advances while the player still has a life.
         if (asteroidsRemaining < 1 && lives >= 1)
         {
-            score += (-8 + PlayerSetup.Instance.difficulty + PlayerSetup.Instance.difficulty) * wave * (1 / (4 - PlayerSetup.Instance.difficulty));
+            IncrementScore((8 + PlayerSetup.Instance.difficulty + PlayerSetup.Instance.difficulty) * wave / (4 - PlayerSetup.Instance.difficulty));
             wave += 1;
             // highWave records the wave reached, not the waves cleared.
             if(wave > highWave)

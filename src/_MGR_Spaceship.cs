@@ -63,6 +63,16 @@ public class _MGR_Spaceship : MonoBehaviour
         {
             sEffect.transform.position = transform.position;
         }
+        // A button-down lasts one rendered frame, so it is read here and not in FixedUpdate, which
+        // may run no step or several in a frame.
+        if (_MGR_Pause.Instance.GameIsPaused == false)
+        {
+            bool _b = CrossPlatformInputManager.GetButtonDown("Shoot");
+    		if (_b == true)
+    		{
+    			Shoot();
+    		}
+        }
     }
     private void FixedUpdate()
     {
@@ -70,11 +80,6 @@ public class _MGR_Spaceship : MonoBehaviour
     	if (_MGR_Pause.Instance.GameIsPaused == false)
     	{
     		RocketMovement();
-            bool _b = CrossPlatformInputManager.GetButtonDown("Shoot");
-    		if (_b == true)
-    		{
-    			Shoot();
-    		}
     	}
     }
 

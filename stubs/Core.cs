@@ -163,6 +163,8 @@ namespace UnityEngine
         internal override void AfterClone() { awoken = false; started = false; }
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, routine);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
     }
 

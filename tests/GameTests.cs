@@ -90,6 +90,13 @@ namespace Tests
 
             Input("press Shoot");
             Assert.Equal(1, Count("Rocket0(Clone)"));
+            // A press fires once, whether its frame runs no physics step or several.
+            foreach (var frame in new[] { 0.01f, 0.05f })
+            {
+                UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetButtonDown("Shoot");
+                Engine.Step(frame);
+            }
+            Assert.Equal(3, Count("Rocket0(Clone)"));
         }
 
         [Fact]
@@ -270,9 +277,11 @@ namespace Tests
         {
             State.m_CurrentExp = 5; State.m_LeftExp = 10; State.m_Level = 1; State.m_Jeton = 4;
             StartLevel(3);
-            Game.IncrementScore(101);
+            Game.IncrementScore(95);
             Game.asteroidsRemaining = 1;
             Game.DecrementAsteroids();
+            // Clearing wave 1 at difficulty 2 adds (8 + 2 + 2) * 1 / 2 = 6 to the score and its texts.
+            Assert.Equal(("101", "101"), (Text("Score"), Text("Best")));
             Input("tap Pause");
             Input("tap Resume");
             for (int i = 0; i < 3; i++) { Game.DecrementLives(); Wait(3.1f); }
